@@ -5,7 +5,6 @@ using SelvaTor.ViewModels;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media.Imaging;
-using Microsoft.Data.Sqlite;
 
 namespace SelvaTor.Views;
 

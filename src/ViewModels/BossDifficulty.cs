@@ -1,0 +1,8 @@
+namespace SelvaTor.ViewModels;
+
+public enum BossDifficulty
+{
+    Easy,
+    Medium,
+    Hard
+}
