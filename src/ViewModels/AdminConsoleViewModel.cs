@@ -242,7 +242,7 @@ public sealed partial class AdminConsoleViewModel : ViewModelBase, IDisposable
             return;
         }
         var routes = new List<string>();
-        string maps = Path.Combine(DataStore.DataFilesFolder, "Maps");
+        string maps = RegionMapViewModel.MapsFolder;
         foreach (string path in Directory.Exists(maps) ? Directory.GetFiles(maps, "*.json", SearchOption.AllDirectories).Order() : Enumerable.Empty<string>())
         {
             try
