@@ -65,7 +65,7 @@ public sealed partial class BossScraperViewModel : ViewModelBase
         string text;
         try
         {
-            text = await DataStore.Http.GetStringAsync(new Uri(DataStore.Wiki, title.Replace(' ', '_') + "?action=raw"));
+            text = await DataStore.Http.GetStringAsync(new Uri(DataStore.Wiki, "./" + title.Replace(' ', '_') + "?action=raw"));
         }
         catch (Exception e) when (e is HttpRequestException or TaskCanceledException)
         {

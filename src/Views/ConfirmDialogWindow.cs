@@ -32,6 +32,9 @@ public sealed class ConfirmDialogWindow : Window
     /// <summary>True only when the user answers Yes.</summary>
     public static async Task<bool> ShowAsync(Window owner, string message, string title)
     {
-        return await new ConfirmDialogWindow(message, title).ShowDialog<bool?>(owner) == true;
+        bool yes = await new ConfirmDialogWindow(message, title).ShowDialog<bool?>(owner) == true;
+        // The dialog's task completes while it is still closing; let it finish before the owner acts.
+        await Task.Yield();
+        return yes;
     }
 }

@@ -98,6 +98,20 @@ public class BossTests
     }
 
     [Fact]
+    public async Task ScraperAsksForATitleWithAColonUnderTheWikisBase()
+    {
+        using (TestSetup.Serve("SELVATOR_WIKI_URL", new() { ["Boss:_Lorelei?action=raw"] = "== Easy ==\n* Dewgong (Water/Ice)\n" }))
+        {
+            var vm = new BossScraperViewModel { WikiPageTitle = "Boss: Lorelei" };
+            await vm.FetchCommand.ExecuteAsync(null);
+            Assert.Equal("Fetched Boss: Lorelei: 1 team members, 0 rewards.", vm.StatusMessage);
+            vm.WikiPageTitle = "Boss: Nobody";
+            await vm.FetchCommand.ExecuteAsync(null);
+            Assert.StartsWith("Could not fetch Boss: Nobody: ", vm.StatusMessage);
+        }
+    }
+
+    [Fact]
     public void WikitextWarnsAboutWhatItCannotRead()
     {
         var (difficulties, warnings) = BossScraperViewModel.ParseWikitext("== Easy ==\n* Onix (Rock\n== Hard ==\n* Golem (Rock/Ground)\n");
