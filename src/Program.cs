@@ -30,8 +30,8 @@ internal static class Program
         ["MapDetail"] = map => new MapDetailWindow(map!),
         ["PvpOpponentDetail"] = opponent => new PvpOpponentDetailWindow(opponent!),
         ["RegionMap"] = region => OpenRegion(region!),
-        ["SimulatorSpritePicker"] = _ => new SimulatorSpritePickerWindow { DataContext = new SimulatorSpritePickerViewModel() },
-        ["SimulatorStorage"] = _ => new SimulatorStorageWindow { DataContext = new SimulatorStorageViewModel(new List<StoredPokemon>()) },
+        ["SimulatorSpritePicker"] = _ => OpenSpritePicker(),
+        ["SimulatorStorage"] = _ => OpenStorage(),
         ["TrackerSettings"] = _ => new TrackerSettingsWindow(),
         ["WorldQuestCatches"] = _ => OpenWorldQuestCatches(),
     };
@@ -73,6 +73,24 @@ internal static class Program
     {
         var window = new RegionMapWindow();
         window.LoadRegion(region, $"{region} Map");
+        return window;
+    }
+
+    /// <summary>As the simulator would: a chosen sprite is printed as its path under DataFiles/Sprites.</summary>
+    private static Window OpenSpritePicker()
+    {
+        var picker = new SimulatorSpritePickerViewModel();
+        var window = new SimulatorSpritePickerWindow { DataContext = picker };
+        window.Closed += (_, _) => { if (picker.Selected is not null) Console.WriteLine(picker.Selected.RelativePath); };
+        return window;
+    }
+
+    /// <summary>As the simulator would: the team built in the window is printed when it closes.</summary>
+    private static Window OpenStorage()
+    {
+        var team = new List<StoredPokemon>();
+        var window = new SimulatorStorageWindow { DataContext = new SimulatorStorageViewModel(team) };
+        window.Closed += (_, _) => Console.WriteLine("Team: " + string.Join(", ", team.Select(p => p.Species)));
         return window;
     }
 
