@@ -1,6 +1,10 @@
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.VisualTree;
 using SelvaTor.Models;
 using SelvaTor.Services;
 using SelvaTor.ViewModels;
+using SelvaTor.Views;
 
 namespace SelvaTor.Tests;
 
@@ -47,6 +51,20 @@ public class BossTests
         medium.Load("lorelei", BossDifficulty.Medium);
         Assert.Equal("Lorelei has no Medium difficulty.", medium.ErrorText);
         Assert.Empty(medium.Team);
+    }
+
+    [AvaloniaFact]
+    public void DetailWindowWrapsTheTeamAndTemplatesTheRewards()
+    {
+        TestSetup.NewDataFolder();
+        var detail = new BossDetailWindow();
+        detail.LoadBoss("lorelei", BossDifficulty.Easy);
+        detail.Show();
+        Assert.IsType<WrapPanel>(detail.FindControl<ItemsControl>("TeamList")!.ItemsPanelRoot);
+        var texts = detail.GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text).ToList();
+        Assert.Equal(["Dewgong", "Cloyster"], texts.Where(t => t is "Dewgong" or "Cloyster"));
+        Assert.Contains("Raises the power of Ice moves.", texts);
+        detail.Close();
     }
 
     [Fact]
