@@ -4,7 +4,7 @@ using SelvaTor.Models;
 
 namespace SelvaTor.ViewModels;
 
-/// <summary>One boss card; Name is the cooldown state shown on its small button.</summary>
+/// <summary>One boss card; CooldownText is the cooldown state shown on its small button.</summary>
 public sealed partial class BossListItem : ObservableObject
 {
     public BossListItem(string bossId, BossFile boss, Bitmap? portrait, string cooldownText)
@@ -13,7 +13,7 @@ public sealed partial class BossListItem : ObservableObject
         Boss = boss;
         DisplayName = boss.DisplayName(bossId);
         PortraitBitmap = portrait;
-        name = cooldownText;
+        this.cooldownText = cooldownText;
     }
 
     public string BossId { get; }
@@ -27,5 +27,5 @@ public sealed partial class BossListItem : ObservableObject
     public bool HasHard => Boss.Difficulties.ContainsKey(nameof(BossDifficulty.Hard));
     public bool HasNoDifficulty => !HasEasy && !HasMedium && !HasHard;
 
-    [ObservableProperty] private string name;
+    [ObservableProperty] private string cooldownText;
 }

@@ -48,13 +48,13 @@ public sealed partial class BossListViewModel : ViewModelBase
 
     /// <summary>Starts the boss's cooldown now, for a fight the tracker did not catch.</summary>
     [RelayCommand]
-    private void StartProc(BossListItem item)
+    private void StartCooldown(BossListItem item)
     {
         DateTime now = DateTime.UtcNow;
         var cooldowns = DataStore.Load<Dictionary<string, DateTime>>(BossFile.CooldownsPath);
         cooldowns[item.BossId] = now;
         DataStore.Save(BossFile.CooldownsPath, cooldowns);
-        item.Name = item.Boss.CooldownText(now, DateTime.UtcNow);
+        item.CooldownText = item.Boss.CooldownText(now, DateTime.UtcNow);
         StatusText = $"Cooldown started for {item.DisplayName}: ready again {now.AddDays(item.Boss.CooldownDays).ToLocalTime():g}.";
     }
 

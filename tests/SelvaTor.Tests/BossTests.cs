@@ -22,8 +22,8 @@ public class BossTests
         Assert.Equal("1 of 2 bosses", vm.StatusText);
         Assert.True(lorelei.HasEasy && lorelei.HasHard && !lorelei.HasMedium);
 
-        vm.StartProcCommand.Execute(lorelei);
-        Assert.Equal("Ready in 6d 23h", lorelei.Name);
+        vm.StartCooldownCommand.Execute(lorelei);
+        Assert.Equal("Ready in 6d 23h", lorelei.CooldownText);
         Assert.StartsWith("Cooldown started for Lorelei: ready again ", vm.StatusText);
         Assert.Contains("lorelei", DataStore.Load<Dictionary<string, DateTime>>(BossFile.CooldownsPath).Keys);
 
