@@ -129,10 +129,10 @@ public static class LevelDetector
 
             sawLetter = true;
             // Digits after the last full stop win, so "L.57" reads 57 even when the 'v' was lost.
-            int stroke = line.LastIndexOf('.');
-            if (stroke >= 0 && TryFirstRunAfter(line, stroke + 1, out int fromStroke))
+            int fullStop = line.LastIndexOf('.');
+            if (fullStop >= 0 && TryFirstRunAfter(line, fullStop + 1, out int fromFullStop))
             {
-                return fromStroke;
+                return fromFullStop;
             }
 
             // Only a lower-case 'v' counts here.
