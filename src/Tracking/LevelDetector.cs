@@ -186,7 +186,7 @@ public static class LevelDetector
         // interleave with other callers.
         lock (SharedOcrEngine.Lock)
         {
-            TesseractOCR.Engine engine = SharedOcrEngine.GetEngine();
+            Engine engine = SharedOcrEngine.GetEngine();
             if (!engine.SetVariable("tessedit_char_whitelist", "0123456789Lv."))
             {
                 // Without the whitelist Tesseract reads against its unrestricted default
@@ -195,7 +195,7 @@ public static class LevelDetector
                 // letting a silent failure here degrade every level reading downstream.
                 Log.Warning("LevelDetector could not set a digit whitelist on the Tesseract engine - OCR will use its unrestricted default character set instead.");
             }
-            using TesseractOCR.Pix.Image tesseractImage = TesseractOCR.Pix.Image.LoadFromMemory(ImageOps.EncodePng(bitmap));
+            using Image tesseractImage = Image.LoadFromMemory(ImageOps.EncodePng(bitmap));
             using Page page = engine.Process(tesseractImage, pageSegMode);
             string text = page.Text ?? string.Empty;
             // Cleared before the lock is released so later users of the shared engine get the full

@@ -3,6 +3,7 @@ using SelvaTor.Models;
 using SelvaTor.Services;
 using SelvaTor.ViewModels;
 using Avalonia.Controls;
+using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media.Imaging;
 
@@ -32,7 +33,7 @@ public partial class RegionMapWindow : Window
     /// The route buttons are generated dynamically. Use Click + sender to pick up
     /// the current RouteButtonItem from the originating button.
     /// </summary>
-    private void RouteButton_Click(object? sender, Avalonia.Interactivity.RoutedEventArgs e)
+    private void RouteButton_Click(object? sender, RoutedEventArgs e)
     {
         // Each generated button inherits its RouteButtonItem as DataContext, and clicks do nothing
         // until LoadRegion has set the window's view model.

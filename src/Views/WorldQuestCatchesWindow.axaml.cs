@@ -22,7 +22,7 @@ public partial class WorldQuestCatchesWindow : Window {
     if (!WorldQuestMode.IsActive) Close();
   }
 
-  protected override void OnClosed(System.EventArgs e) {
+  protected override void OnClosed(EventArgs e) {
     // The event is static, so without unsubscribing the closed window stays referenced and keeps
     // receiving mode changes.
     WorldQuestMode.ActiveChanged -= OnModeChanged;

@@ -7,7 +7,7 @@ namespace SelvaTor.Tracking.Capture;
 /// Window capture entry points. This build has no Windows SDK projections, so
 /// capture is always unavailable and <see cref="CapturePng"/> returns null.
 /// </summary>
-[global::System.Runtime.Versioning.SupportedOSPlatform("windows")]
+[SupportedOSPlatform("windows")]
 public static class GraphicsCapture
 {
     /// <summary>True when the Windows build includes the Windows.Graphics.Capture projections.</summary>
